@@ -30,12 +30,12 @@ public class PlatformManager : MonoBehaviour
 	public float maxY;
 
 	//Pool of others objects
-	public ObjectPool walkingAliens;
-	public ObjectPool coins;
-	public ObjectPool flame;
-	public ObjectPool missile;
-	public ObjectPool saw;
-	public ObjectPool spikes;
+	public Pool walkingAliens;
+	public Pool coins;
+	public Pool flame;
+	public Pool missile;
+	public Pool saw;
+	public Pool spikes;
 	public PowerUpManager powers;
 
 	//The materials used to color the block
@@ -359,7 +359,7 @@ public class PlatformManager : MonoBehaviour
 			o.GetComponent<NormalBlock>().enabled = true;
 		}
 		//next block position
-		nextPos += new Vector3((int)Random.Range(minGap.x, maxGap.x) + scale.x, (int)Random.Range(minGap.y, maxGap.y), 0);
+		nextPos += new Vector3(spawnGap + scale.x, (int)Random.Range(minGap.y, maxGap.y), 0);
 		//min and max
 		if(nextPos.y < minY)
 		{

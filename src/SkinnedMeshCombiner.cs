@@ -61,16 +61,16 @@ public class SkinnedMeshCombiner : MonoBehaviour
 
         for (int i = 0; i < newUVs.Length; i++)
         {
-            // Remaps into the mesh's atlas rect, e.g. u=0.5 in a rect spanning 0.25 to 0.5 becomes
-            // 0.375.
-            newUVs[i].x = Mathf.Lerp(rects[s].xMin, rects[s].xMax, uvs[i].x);
-            newUVs[i].y = Mathf.Lerp(rects[s].yMin, rects[s].yMax, uvs[i].y);
-
             if (i >= (subLengths[s] + h))
             {
                 h += subLengths[s];
                 s++;
             }
+
+            // Remaps into the mesh's atlas rect, e.g. u=0.5 in a rect spanning 0.25 to 0.5 becomes
+            // 0.375.
+            newUVs[i].x = Mathf.Lerp(rects[s].xMin, rects[s].xMax, uvs[i].x);
+            newUVs[i].y = Mathf.Lerp(rects[s].yMin, rects[s].yMax, uvs[i].y);
         }
 
         Material newMaterial = new Material(Shader.Find("Diffuse"));

@@ -12,6 +12,7 @@ public class StartScreen : MenuObj
     public Camera gameCamera;
     public Camera startScreenCamera;
     public string androidGameUrl;
+    public UIManager uiManager;
 
     void Start()
     {
@@ -37,6 +38,7 @@ public class StartScreen : MenuObj
         gameCamera.enabled = false;
         startScreenCamera.enabled = true;
         BackGroundMusicManager.PlayBackGroundMusic(startScreenFX, true);
+        SetGameData(uiManager.GetPositiveValue("HighScore"), uiManager.GetPositiveValue("Points"));
     }
 
     /// <summary>

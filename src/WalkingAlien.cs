@@ -76,10 +76,6 @@ public class WalkingAlien : Reusable
         endPos.y = startPos.y;
         startPos.z = 0;
         endPos.z = 0;
-        transform.position = startPos;
-        // Vector3 is a value type, so destination keeps the unraised end. A flier walks its first
-        // leg at block height and only then switches to the raised points.
-        destination = endPos;
 
         anim.Play("Walk");
 
@@ -90,6 +86,9 @@ public class WalkingAlien : Reusable
 
             anim.Play("Fly");
         }
+
+        transform.position = startPos;
+        destination = endPos;
 
         // Resets scale that earlier facing flips changed.
         transform.localScale = Vector3.one;

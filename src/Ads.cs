@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base class to all the ads.
+/// </summary>
+public class Ads : MonoBehaviour
+{
+}
