@@ -348,7 +348,7 @@ public class GameScene
         GameObject go = Engine.Prefab(Obj(type + "PowerUp"));
         PowerUp power = go.AddComponent<PowerUp>();
         power.type = type;
-        power.reoccurability = 2;
+        power.reoccurability = 4;
         power.rotationalVelocityY = 90;
         power.recycleOffset = 20;
         power.rend = Add<MeshRenderer>("Renderer", go.transform).transform;
