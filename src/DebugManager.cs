@@ -5,13 +5,11 @@ using UnityEngine;
 /// </summary>
 public static class DebugManager
 {
-    public static float markerLifeTime = 1f;
-
     public static void Spawn(Vector3 position, Color color)
     {
         GameObject marker = new GameObject("DebugMarker");
         marker.transform.position = position;
         marker.AddComponent<MeshRenderer>().material.color = color;
-        Object.Destroy(marker, markerLifeTime);
+        Object.Destroy(marker, 1f);
     }
 }

@@ -118,6 +118,11 @@ public class JobTests
         Scenes.Until(() => runner.isTouchingPlatform);
         Assert.Equal(0, runner.jumpCounter);
         Assert.Equal(groundY, runner.transform.position.y, 2);
+
+        Runner.isTouchInput = true;
+        Input.Touch();
+        Engine.Frame();
+        Assert.Equal(1, runner.jumpCounter);
     }
 
     [Fact]
