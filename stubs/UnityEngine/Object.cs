@@ -62,8 +62,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; }
 
-        public GameObject() : this("GameObject") { }
-
         public GameObject(string name)
         {
             this.name = name;

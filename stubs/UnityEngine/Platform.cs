@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Space, Escape, Return }
+    public enum KeyCode { None, Space, Escape }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
