@@ -97,7 +97,8 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius) =>
             Colliders().Where(c =>
             {
-                Vector3 closest = Vector3.Min(Vector3.Max(position, c.bounds.min), c.bounds.max);
+                Bounds b = c.bounds;
+                Vector3 closest = Vector3.Min(Vector3.Max(position, b.min), b.max);
                 return (closest - position).sqrMagnitude <= radius * radius;
             }).ToArray();
 
