@@ -31,12 +31,14 @@ public class GameScene
     public MoveBackground background;
     public SkyCoinsManager skyCoins;
 
-    /// <summary>Loads the scene with a fixed random seed and the player prefs kept in prefsPath.</summary>
-    public static GameScene Load(string prefsPath, int seed = 1)
+    string boardPath;
+
+    /// <summary>Loads the scene with a fixed random seed, the player prefs kept in prefsPath and the leaderboard in boardPath.</summary>
+    public static GameScene Load(string prefsPath, string boardPath, int seed = 1)
     {
         PlayerPrefs.filePath = prefsPath;
         Random.InitState(seed);
-        GameScene scene = new GameScene();
+        GameScene scene = new GameScene { boardPath = boardPath };
         Engine.LoadScene(typeof(Runner).Assembly, scene.Build);
         return scene;
     }
@@ -142,6 +144,7 @@ public class GameScene
         distance.manager = uiManager;
 
         GameObject dreamlo = Obj("dreamlo");
+        dreamloLeaderBoard.filePath = boardPath;
         dreamlo.AddComponent<dreamloLeaderBoard>();
         dreamlo.AddComponent<dreamloPromoCode>();
 

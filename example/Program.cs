@@ -12,11 +12,14 @@ public static class Program
 {
     static GameScene scene;
 
-    public static void Main()
+    /// <summary>The one argument, if given, is the name typed on a first launch.</summary>
+    public static void Main(string[] args)
     {
+        string name = args.Length > 0 ? args[0] : "Runner1";
         string prefs = Path.Combine(AppContext.BaseDirectory, "player.prefs");
-        Console.WriteLine("== Launch (player prefs: " + prefs + ")");
-        scene = GameScene.Load(prefs);
+        string board = Path.Combine(AppContext.BaseDirectory, "leaderboard.txt");
+        Console.WriteLine("== Launch (player prefs: " + prefs + ", leaderboard: " + board + ")");
+        scene = GameScene.Load(prefs, board);
         Show();
         Engine.Frame();
         Show();
@@ -24,12 +27,12 @@ public static class Program
         if (scene.IsShown(scene.usernameScreen))
         {
             Console.WriteLine("== Username");
-            scene.usernameScreen.usernameInput.text = "Runner|1";
-            scene.usernameScreen.CheckValidUsername();
-            Console.WriteLine("typed \"Runner|1\": confirm enabled = " + scene.usernameScreen.isValid.interactable);
-            scene.usernameScreen.usernameInput.text = "Runner1";
-            scene.usernameScreen.CheckValidUsername();
-            Console.WriteLine("typed \"Runner1\": confirm enabled = " + scene.usernameScreen.isValid.interactable);
+            foreach (string typed in new[] { name + "|", name })
+            {
+                scene.usernameScreen.usernameInput.text = typed;
+                scene.usernameScreen.CheckValidUsername();
+                Console.WriteLine("typed \"" + typed + "\": confirm enabled = " + scene.usernameScreen.isValid.interactable);
+            }
             scene.usernameScreen.IsDone();
             Show();
         }
@@ -64,7 +67,7 @@ public static class Program
         Show();
 
         Console.WriteLine("== Another launch");
-        scene = GameScene.Load(prefs);
+        scene = GameScene.Load(prefs, board);
         Engine.Frame();
         Show();
     }

@@ -5,28 +5,33 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Loads the example's scene with a fixed seed and a player-prefs file of the test's own.</summary>
+/// <summary>
+/// Loads the example's scene with a fixed seed, a player-prefs file of the test's own and a
+/// leaderboard file of its own unless the test hands one in.
+/// </summary>
 static class Scenes
 {
-    public static GameScene Load(bool firstLaunch = false, int highScore = 0, int points = 0)
+    public static GameScene Load(bool firstLaunch = false, int highScore = 0, int points = 0, string username = "Tester", string board = null)
     {
-        PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), "runner-test-" + Guid.NewGuid() + ".prefs");
+        PlayerPrefs.filePath = TempFile("prefs");
         if (!firstLaunch)
         {
             PlayerPrefs.DeleteAll();
             PlayerPrefs.SetString("FirstTime", "false");
-            PlayerPrefs.SetString("Username", "Tester");
+            PlayerPrefs.SetString("Username", username);
             PlayerPrefs.SetInt("HighScore", highScore);
             PlayerPrefs.SetInt("Points", points);
             PlayerPrefs.Save();
         }
-        return GameScene.Load(PlayerPrefs.filePath);
+        return GameScene.Load(PlayerPrefs.filePath, board ?? TempFile("board"));
     }
 
+    public static string TempFile(string ending) => Path.Combine(Path.GetTempPath(), "runner-test-" + Guid.NewGuid() + "." + ending);
+
     /// <summary>A later launch, Play pressed, and the runner standing on the first block.</summary>
-    public static GameScene Started()
+    public static GameScene Started(string username = "Tester", string board = null)
     {
-        GameScene scene = Load();
+        GameScene scene = Load(username: username, board: board);
         Engine.Frame();
         scene.startScreen.OnPlay();
         Until(() => scene.runner.isTouchingPlatform && scene.runner.GetComponent<Rigidbody>().velocity.y == 0);

@@ -1,7 +1,9 @@
 // Replaces the dreamlo leaderboard client and its web server, which can't be had here: the board is
-// kept in memory in place of the server, one entry per name with its best score.
+// kept in a plain text file in place of the server, one line per name with its best score.
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public class dreamloLeaderBoard : MonoBehaviour
@@ -12,7 +14,8 @@ public class dreamloLeaderBoard : MonoBehaviour
         public int score;
     }
 
-    static List<Score> board = new List<Score>();
+    /// <summary>The board's file; the host sets it when it builds the scene.</summary>
+    public static string filePath = "leaderboard.txt";
     static List<Score> loaded;
 
     public static dreamloLeaderBoard GetSceneDreamloLeaderboard()
@@ -22,6 +25,7 @@ public class dreamloLeaderBoard : MonoBehaviour
 
     public void AddScore(string playerName, int totalScore)
     {
+        List<Score> board = ReadBoard();
         int i = board.FindIndex(s => s.playerName == playerName);
         if (i < 0)
         {
@@ -31,6 +35,7 @@ public class dreamloLeaderBoard : MonoBehaviour
         {
             board[i] = new Score { playerName = playerName, score = totalScore };
         }
+        File.WriteAllLines(filePath, board.Select(s => s.playerName + "|" + s.score));
     }
 
     /// <summary>
@@ -39,7 +44,7 @@ public class dreamloLeaderBoard : MonoBehaviour
     public static IEnumerator GetScores()
     {
         yield return null;
-        loaded = new List<Score>(board);
+        loaded = ReadBoard();
     }
 
     public List<Score> ToListHighToLow()
@@ -51,5 +56,16 @@ public class dreamloLeaderBoard : MonoBehaviour
         List<Score> scores = new List<Score>(loaded);
         scores.Sort((a, b) => b.score.CompareTo(a.score));
         return scores;
+    }
+
+    /// <summary>Each line is a name, "|" and its best score; usernames may not hold "|".</summary>
+    static List<Score> ReadBoard()
+    {
+        if (!File.Exists(filePath))
+        {
+            return new List<Score>();
+        }
+        return File.ReadAllLines(filePath).Select(l => l.Split('|'))
+            .Select(p => new Score { playerName = p[0], score = int.Parse(p[1]) }).ToList();
     }
 }

@@ -54,7 +54,12 @@ namespace UnityEngine
         /// <summary>A desktop player unless the host sets another.</summary>
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 
-        public static void Quit() => Engine.quitRequested = true;
+        /// <summary>Writes the player prefs, as Unity does when the player quits, then ends the host's loop.</summary>
+        public static void Quit()
+        {
+            PlayerPrefs.Save();
+            Engine.quitRequested = true;
+        }
 
         public static void OpenURL(string url) => Console.WriteLine("Opening URL: " + url);
     }
