@@ -16,11 +16,15 @@ public class JobTests
         Assert.True(scene.musicSound.audioSource.isPlaying);
         Assert.Equal("StartScreenMusic", scene.musicSound.audioSource.clip.name);
 
-        scene = Scenes.Load(highScore: 42, points: 7);
+        scene.usernameScreen.usernameInput.text = "Quitter";
+        scene.usernameScreen.IsDone();
+        scene.startScreen.OnQuit();
+
+        scene = GameScene.Load(PlayerPrefs.filePath, dreamloLeaderBoard.filePath);
         Engine.Frame();
         Assert.Equal("StartScreen", scene.ShownScreen());
-        Assert.Equal("HighScore : 42", scene.startScreen.highScore.text);
-        Assert.Equal("Points : 7", scene.startScreen.points.text);
+        Assert.Equal("HighScore : 0", scene.startScreen.highScore.text);
+        Assert.Equal("Points : 0", scene.startScreen.points.text);
     }
 
     [Fact]
@@ -301,21 +305,30 @@ public class JobTests
     }
 
     [Fact]
-    public void LeaderBoardFillsItsRowsBestFirstWithEachNamesBest()
+    public void LeaderBoardFillsItsRowsBestFirstWithTheScoresUploadedAtGameOver()
     {
-        GameScene scene = Scenes.Load(highScore: 12);
-        Engine.Frame();
-        dreamloLeaderBoard board = dreamloLeaderBoard.GetSceneDreamloLeaderboard();
-        foreach ((string name, int score) in new[] { ("A", 10), ("B", 30), ("A", 5), ("C", 20), ("D", 1), ("E", 2), ("F", 3) })
-            board.AddScore(name, score);
+        string board = Scenes.TempFile("board");
+        GameScene scene = null;
+        int[] scores = new int[2];
+        foreach ((string name, int frames, int i) in new[] { ("Ann", 10, 0), ("Bob", 60, 1) })
+        {
+            scene = Scenes.Started(name, board);
+            scene.rewardVideoManager.rewardAds = new RewardVideoAds[0];
+            Engine.Frames(frames);
+            scores[i] = DistanceCalc.distanceTravelled;
+            scene.runner.transform.position = new Vector3(scene.runner.transform.position.x, PlayerProperties.gameOverY - 1, 0);
+            Engine.Frame();
+        }
 
+        scene.endScreen.GoToStartScreen();
         scene.startScreen.OnLeaderBoard();
         Assert.True(scene.leaderBoardScreen.loadingImage.enabled);
-        Assert.Equal("12", scene.leaderBoardScreen.localHighScore.text);
+        Assert.Equal(scores[1].ToString(), scene.leaderBoardScreen.localHighScore.text);
         Engine.Frames(2);
         Assert.False(scene.leaderBoardScreen.loadingImage.enabled);
-        Assert.Equal(new[] { "#1 B 30", "#2 C 20", "#3 A 10", "#4 F 3", "#5 E 2" },
-            scene.leaderBoardScreen.highScores.Select(r => r.num.text + " " + r.name.text + " " + r.score.text));
+        Assert.True(scores[1] > scores[0]);
+        Assert.Equal(new[] { "#1 Bob " + scores[1], "#2 Ann " + scores[0], "  " },
+            scene.leaderBoardScreen.highScores.Take(3).Select(r => r.num.text + " " + r.name.text + " " + r.score.text));
 
         scene.leaderBoardScreen.GoToStartScreen();
         Assert.Equal("StartScreen", scene.ShownScreen());
