@@ -33,6 +33,11 @@ public static class Program
                 scene.usernameScreen.CheckValidUsername();
                 Console.WriteLine("typed \"" + typed + "\": confirm enabled = " + scene.usernameScreen.isValid.interactable);
             }
+            if (!scene.usernameScreen.isValid.interactable)
+            {
+                Console.WriteLine("the name \"" + name + "\" was refused: the session ends here");
+                return;
+            }
             scene.usernameScreen.IsDone();
             Show();
         }
