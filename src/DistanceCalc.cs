@@ -16,6 +16,12 @@ public class DistanceCalc : MonoBehaviour
         enabled = false;
     }
 
+    void OnDestroy()
+    {
+        GameEventManager.GameStart -= GameStart;
+        GameEventManager.GameOver -= GameOver;
+    }
+
     void GameStart()
     {
         distanceTravelled = 0;

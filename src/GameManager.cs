@@ -17,6 +17,12 @@ public class GameManager : MonoBehaviour
         GameEventManager.GameOver += GameOver;
     }
 
+    void OnDestroy()
+    {
+        GameEventManager.GameStart -= GameStart;
+        GameEventManager.GameOver -= GameOver;
+    }
+
     void GameStart()
     {
         chanceGiven = false;

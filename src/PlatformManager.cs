@@ -91,6 +91,12 @@ public class PlatformManager : MonoBehaviour
 
 	}
 
+	void OnDestroy()
+	{
+		GameEventManager.GameStart -= GameStart;
+		GameEventManager.GameOver -= GameOver;
+	}
+
 
 	//Disable the script when the game is over
 	void GameOver()

@@ -20,6 +20,12 @@ public class Pool : MonoBehaviour
 		GameEventManager.GameOver += GameOver;
 	}
 
+	protected virtual void OnDestroy ()
+	{
+		GameEventManager.GameStart -= GameStart;
+		GameEventManager.GameOver -= GameOver;
+	}
+
 	// Use this for initialization
 	protected virtual void GameStart ()
 	{

@@ -119,6 +119,12 @@ public class Runner : MonoBehaviour
         enabled = false;
     }
 
+    void OnDestroy()
+    {
+        GameEventManager.GameStart -= new GameEventManager.GameEvent(GameStart);
+        GameEventManager.GameOver -= new GameEventManager.GameEvent(GameOver);
+    }
+
     void GameStart()
     {
         shield.DisableShield();

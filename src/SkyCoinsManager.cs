@@ -34,6 +34,12 @@ public class SkyCoinsManager : MonoBehaviour {
         GameEventManager.GameOver += new GameEventManager.GameEvent(GameOver);
     }
 
+    void OnDestroy()
+    {
+        GameEventManager.GameStart -= new GameEventManager.GameEvent(GameStart);
+        GameEventManager.GameOver -= new GameEventManager.GameEvent(GameOver);
+    }
+
     void GameStart()
     {
         nextPos = startPos;

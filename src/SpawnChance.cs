@@ -35,6 +35,12 @@ public class SpawnChance : MonoBehaviour
         enabled = false;
     }
 
+    void OnDestroy()
+    {
+        GameEventManager.GameStart -= GameStart;
+        GameEventManager.GameOver -= GameOver;
+    }
+
     void GameStart()
     {
         currentLevel = 0;

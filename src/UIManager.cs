@@ -35,6 +35,12 @@ public class UIManager : MonoBehaviour
         LoadData();
     }
 
+    void OnDestroy()
+    {
+        GameEventManager.GameStart -= GameStart;
+        GameEventManager.GameOver -= GameOver;
+    }
+
     void GameStart()
     {
         magnet.fillAmount = 0f;

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using TalleVel;
 using UnityEngine;
 using Xunit;
@@ -51,7 +52,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void PoolWithEveryObjectTakenReturnsNull()
+    public void PoolWithEveryObjectTakenReturnsNullAndADestroyedPoolLeavesTheGameEvents()
     {
         GameScene scene = Scenes.Load();
         Engine.Frame();
@@ -62,6 +63,13 @@ public class RuleTests
             Assert.NotNull(scene.powerUpManager.GetObject(PowerType.Energy));
         Assert.Null(scene.powerUpManager.GetObject(PowerType.Energy));
         Assert.NotNull(scene.powerUpManager.GetObject(PowerType.Magnet));
+
+        System.Func<System.Delegate[]> gameOverHandlers = () =>
+            ((System.Delegate)typeof(GameEventManager).GetField("GameOver", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).GetInvocationList();
+        Assert.Contains(gameOverHandlers(), d => d.Target == (object)scene.spikes);
+        Object.Destroy(scene.spikes.gameObject);
+        Engine.Frame();
+        Assert.DoesNotContain(gameOverHandlers(), d => d.Target == (object)scene.spikes);
     }
 
     [Fact]

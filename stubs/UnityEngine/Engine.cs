@@ -255,13 +255,13 @@ namespace UnityEngine
                     foreach (Transform t in go.transform.SelfAndDescendants().ToArray())
                     {
                         t.gameObject.destroyed = true;
-                        t.gameObject.components.ForEach(c => c.destroyed = true);
+                        t.gameObject.components.ForEach(MarkDestroyed);
                         objects.Remove(t.gameObject);
                     }
                 }
                 else if (pending.target is Component c)
                 {
-                    c.destroyed = true;
+                    MarkDestroyed(c);
                     c.gameObject.components.Remove(c);
                 }
                 else
@@ -270,6 +270,14 @@ namespace UnityEngine
                 }
             }
             components.RemoveAll(c => c.destroyed);
+        }
+
+        /// <summary>A behaviour that got Awake gets OnDestroy first, as in Unity.</summary>
+        static void MarkDestroyed(Component c)
+        {
+            if (c is MonoBehaviour b && b.awoken)
+                Call(b, "OnDestroy");
+            c.destroyed = true;
         }
 
         /// <summary>
