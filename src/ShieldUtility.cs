@@ -37,7 +37,7 @@ public class ShieldUtility : MonoBehaviour
         isShieldOn = false;
         immortalTimer = 0;
         effectParent.SetActive(false);
-        ParticleSystem[] p = GetComponentsInChildren<ParticleSystem>();
+        ParticleSystem[] p = GetComponentsInChildren<ParticleSystem>(true);
         foreach (ParticleSystem e in p)
         {
             e.Stop();

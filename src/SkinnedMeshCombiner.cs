@@ -32,6 +32,10 @@ public class SkinnedMeshCombiner : MonoBehaviour
 
                 textures.Add(smesh.GetComponent<Renderer>().material.mainTexture as Texture2D);
             }
+            else
+            {
+                textures.Add(Texture2D.whiteTexture);
+            }
 
             CombineInstance ci = new CombineInstance();
             ci.mesh = smesh.sharedMesh;
@@ -50,7 +54,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
 
         Texture2D newSkin = new Texture2D(128, 128);
         // PackTextures grows the 128x128 texture as needed and returns one 0..1 rect per texture,
-        // in input order. Rects line up with meshes only when every renderer added a texture.
+        // in input order, so one per mesh.
         Rect[] rects = newSkin.PackTextures(textures.ToArray(), 0);
 
         Vector2[] uvs = newRenderer.sharedMesh.uv;

@@ -51,7 +51,7 @@ public class UIManager : MonoBehaviour
         powers.SetActive(true);
         SetPoints(true);
         SetScore(true);
-        points.GetComponentInChildren<Text>().text = "x 0";
+        points.GetComponentInChildren<Text>().text = "x " + totalPoints;
         score.GetComponentInChildren<Text>().text = "0";
         BackGroundMusicManager.PlayBackGroundMusic(gameMusic, true);
         LoadData();

@@ -106,7 +106,7 @@ public class WalkingAlien : Reusable
 
         if (isFlying)
         {
-            endPos -= transform.position - new Vector3(0, 5, 0);
+            endPos = transform.position - new Vector3(0, 5, 0);
         }
         else
         {

@@ -344,6 +344,18 @@ public class JobTests
         Assert.Equal(128, merged.sharedMaterial.mainTexture.width);
         Assert.Equal(new[] { 0f, 0.5f, 0f, 0.5f, 0.5f, 1f, 0.5f, 1f }, merged.sharedMesh.uv.Select(uv => uv.x));
 
+        GameObject untextured = new GameObject("Untextured");
+        untextured.AddComponent<SkinnedMeshCombiner>();
+        foreach (Texture2D texture in new[] { new Texture2D(64, 64), null })
+        {
+            SkinnedMeshRenderer part = new GameObject("Part").AddComponent<SkinnedMeshRenderer>();
+            part.transform.parent = untextured.transform;
+            part.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.one }, uv = new[] { new Vector2(0, 0), new Vector2(1, 1) } };
+            part.sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = texture };
+        }
+        Engine.Frame();
+        Assert.Equal(new[] { 0, 0.9412, 0.9412, 1 }, untextured.GetComponent<SkinnedMeshRenderer>().sharedMesh.uv.Select(uv => System.Math.Round(uv.x, 4)));
+
         GameObject alien = scene.walkingAliens.maxObjects[0].gameObject;
         Material shared = alien.GetComponent<CombineMeshesAndTextures>().mat;
         Assert.All(alien.GetComponentsInChildren<Renderer>(), r => Assert.Same(shared, r.sharedMaterial));

@@ -17,6 +17,8 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
+        public static Texture2D whiteTexture { get; } = new Texture2D(4, 4) { name = "white" };
+
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
         /// <summary>Lays the textures side by side, growing this one to hold them, and returns each one's 0..1 rect.</summary>
