@@ -76,7 +76,7 @@ public class PlatformManager : MonoBehaviour
 		{
 			// Spawned far behind the camera on z so unplaced platforms stay out of view until the
 			// first Recycle places them.
-			Transform t = (Transform)Instantiate(prefab, new Vector3(0, 0, -100), prefab.rotation);
+			Transform t = Instantiate(prefab, new Vector3(0, 0, -100), prefab.rotation);
 			objectQueue.Enqueue(t);
 			//Make sure the object is the child of the parent
 			t.parent = parentObj;

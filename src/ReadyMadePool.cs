@@ -15,7 +15,7 @@ public class ReadyMadePool : Pool
 		{
 			// Each ready-made object gets one instance, parked at the same off-screen spot that
 			// Deactive uses.
-			maxObjects[i] = (Reusable)Instantiate(readyMadeObjects[i], new Vector3(-999,-999, 0), readyMadeObjects[i].transform.rotation);
+			maxObjects[i] = Instantiate(readyMadeObjects[i], new Vector3(-999,-999, 0), readyMadeObjects[i].transform.rotation);
 			maxObjects[i].GetComponent<Renderer>().sharedMaterial = sharedMat;
 		}
 	}

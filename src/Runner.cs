@@ -505,7 +505,7 @@ public class Runner : MonoBehaviour
         // 5th step for 4. They are parented so GameOver can destroy them all.
         if (trailEffectUpdateCounter > trailEffectafterEveryFiUpdate)
         {
-            GameObject g = Instantiate(trail, transform.position, Quaternion.identity) as GameObject;
+            GameObject g = Instantiate(trail, transform.position, Quaternion.identity);
             ParticleSystem[] p1 = (g.GetComponentsInChildren<ParticleSystem>());
             foreach( ParticleSystem p in p1)
             {

@@ -25,7 +25,7 @@ public class SkyCoinsManager : MonoBehaviour {
         for (int i = 0; i < numberOfObjects; i++)
         {
             // Parked far away until GameStart places them.
-            Transform t = Instantiate(prefab, new Vector3(-999, -999, -999), Quaternion.identity) as Transform;
+            Transform t = Instantiate(prefab, new Vector3(-999, -999, -999), Quaternion.identity);
             t.parent = parentObj;
             objectQueue.Enqueue(t);
         }
