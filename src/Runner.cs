@@ -102,8 +102,8 @@ public class Runner : MonoBehaviour
 
         ResetPowers();
 
-        GameEventManager.GameStart += new GameEventManager.GameEvent(GameStart);
-        GameEventManager.GameOver += new GameEventManager.GameEvent(GameOver);
+        GameEventManager.GameStart += GameStart;
+        GameEventManager.GameOver += GameOver;
 
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
@@ -121,8 +121,8 @@ public class Runner : MonoBehaviour
 
     void OnDestroy()
     {
-        GameEventManager.GameStart -= new GameEventManager.GameEvent(GameStart);
-        GameEventManager.GameOver -= new GameEventManager.GameEvent(GameOver);
+        GameEventManager.GameStart -= GameStart;
+        GameEventManager.GameOver -= GameOver;
     }
 
     void GameStart()

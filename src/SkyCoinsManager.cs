@@ -30,14 +30,14 @@ public class SkyCoinsManager : MonoBehaviour {
             objectQueue.Enqueue(t);
         }
         enabled = false;
-        GameEventManager.GameStart += new GameEventManager.GameEvent(GameStart);
-        GameEventManager.GameOver += new GameEventManager.GameEvent(GameOver);
+        GameEventManager.GameStart += GameStart;
+        GameEventManager.GameOver += GameOver;
     }
 
     void OnDestroy()
     {
-        GameEventManager.GameStart -= new GameEventManager.GameEvent(GameStart);
-        GameEventManager.GameOver -= new GameEventManager.GameEvent(GameOver);
+        GameEventManager.GameStart -= GameStart;
+        GameEventManager.GameOver -= GameOver;
     }
 
     void GameStart()
