@@ -42,8 +42,7 @@ public class LeaderBoardScreen : MenuObj
     {
         // Waits for the download to finish before reading the sorted list.
         yield return StartCoroutine(dreamloLeaderBoard.GetScores());
-        List<dreamloLeaderBoard.Score> scoreList = new List<dreamloLeaderBoard.Score>();
-        scoreList = dl.ToListHighToLow();
+        List<dreamloLeaderBoard.Score> scoreList = dl.ToListHighToLow();
 
         // If the list is null, the loading image stays visible and the rows keep their old text.
         if (scoreList == null)

@@ -148,7 +148,6 @@ public class PlatformManager : MonoBehaviour
 		{
 			// Lands at the left edge of the target block, five units above its top, with z
 			// flattened to the play plane.
-			Bounds blockBounds = blockToTravel.GetBounds();
 			Vector3 endPos = blockToTravel.position;
 			//x
 			endPos.x -= blockToTravel.GetBounds().size.x / 2;

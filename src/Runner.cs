@@ -506,7 +506,7 @@ public class Runner : MonoBehaviour
         if (trailEffectUpdateCounter > trailEffectafterEveryFiUpdate)
         {
             GameObject g = Instantiate(trail, transform.position, Quaternion.identity);
-            ParticleSystem[] p1 = (g.GetComponentsInChildren<ParticleSystem>());
+            ParticleSystem[] p1 = g.GetComponentsInChildren<ParticleSystem>();
             foreach( ParticleSystem p in p1)
             {
                 p.startColor = lastPlatformColor;
@@ -648,7 +648,7 @@ public class Runner : MonoBehaviour
     public IEnumerator InitiateResumeGame()
     {
         ResetLastPlatform();
-        Vector3 lastPos = lastPlatform.position + new Vector3(0, GameUtils.GetBounds(lastPlatform).size.y / 2 + 5, 0);
+        Vector3 lastPos = lastPlatform.position + new Vector3(0, lastPlatform.GetBounds().size.y / 2 + 5, 0);
         while(transform.position != lastPos)
         {
             transform.position = Vector3.MoveTowards(transform.position, lastPos, 1);

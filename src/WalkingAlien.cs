@@ -72,7 +72,7 @@ public class WalkingAlien : Reusable
         endPos = blockRenderer.bounds.max;
         // Half the bounds height above the renderer's transform, which is the top surface when the
         // pivot is centred.
-        startPos.y = blockRenderer.bounds.size.y / 2 + (blockRenderer.transform).position.y;
+        startPos.y = blockRenderer.bounds.size.y / 2 + blockRenderer.transform.position.y;
         endPos.y = startPos.y;
         startPos.z = 0;
         endPos.z = 0;
